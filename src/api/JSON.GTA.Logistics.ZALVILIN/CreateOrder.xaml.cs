@@ -549,7 +549,7 @@ namespace JSON.GTA.Logistics.ZALVILIN
         }
 
         //退出
-        private void Eixt_Click(object sender, RoutedEventArgs e)
+        private void Exit_Click(object sender, RoutedEventArgs e)
         {
             Close();
         }
@@ -664,20 +664,20 @@ namespace JSON.GTA.Logistics.ZALVILIN
             }
         }
 
-        private double Calc(double source, double value, string type, int disits = 2)
+        private double Calc(double source, double value, string type, int digits = 2)
         {
             switch (type)
             {
                 case "Add":
-                    return Math.Round(source + value, disits);
+                    return Math.Round(source + value, digits);
                 case "Subtract":
-                    return Math.Round(source - value, disits);
+                    return Math.Round(source - value, digits);
                 case "Multiply":
-                    return Math.Round(source * value, disits);
+                    return Math.Round(source * value, digits);
                 case "Divide":
                     try
                     {
-                        return Math.Round(source / value, disits);
+                        return Math.Round(source / value, digits);
                     }
                     catch
                     {
